@@ -1,0 +1,17 @@
+// Stand-in for HarmonyX's Harmony.CreateAndPatchAll, handing on to Lib.Harmony.
+using System;
+
+namespace HarmonyLib;
+
+public static class HarmonyExtensions
+{
+    extension(Harmony)
+    {
+        public static Harmony CreateAndPatchAll(Type type)
+        {
+            var harmony = new Harmony(type.FullName!);
+            harmony.CreateClassProcessor(type).Patch();
+            return harmony;
+        }
+    }
+}
