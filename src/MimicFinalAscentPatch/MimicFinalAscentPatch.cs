@@ -18,15 +18,15 @@ public class MimicFinalAscentPatchPlugin : BaseUnityPlugin
 
     internal static ManualLogSource Log { get; private set; } = null!;
 
-    private static bool IsMimicPatchedTranspiler(MethodBase met, string mimicPatchClassName)
+    private static bool IsMimicPatchedTranspiler(MethodBase method, string mimicPatchClassName)
     {
-        if (met is null)
+        if (method is null)
         {
             Log.LogInfo($"No patches exists. {mimicPatchClassName} was NOT patch.");
             return false;
         }
 
-        var patchInfo = Harmony.GetPatchInfo(met);
+        var patchInfo = Harmony.GetPatchInfo(method);
         if (patchInfo is null)
         {
             Log.LogInfo($"No patches exists. {mimicPatchClassName} was NOT patch.");
@@ -46,15 +46,15 @@ public class MimicFinalAscentPatchPlugin : BaseUnityPlugin
         return false;
     }
 
-    private static bool IsMimicPatchedPrefix(MethodBase met, string mimicPatchClassName)
+    private static bool IsMimicPatchedPrefix(MethodBase method, string mimicPatchClassName)
     {
-        if (met is null)
+        if (method is null)
         {
             Log.LogInfo($"No patches exists. {mimicPatchClassName} was NOT patch.");
             return false;
         }
 
-        var patchInfo = Harmony.GetPatchInfo(met);
+        var patchInfo = Harmony.GetPatchInfo(method);
         if (patchInfo is null)
         {
             Log.LogInfo($"No patches exists. {mimicPatchClassName} was NOT patch.");
@@ -74,15 +74,15 @@ public class MimicFinalAscentPatchPlugin : BaseUnityPlugin
         return false;
     }
 
-    private static bool IsMimicPatchedPostfix(MethodBase met, string mimicPatchClassName)
+    private static bool IsMimicPatchedPostfix(MethodBase method, string mimicPatchClassName)
     {
-        if (met is null)
+        if (method is null)
         {
             Log.LogInfo($"No patches exists. {mimicPatchClassName} was NOT patch.");
             return false;
         }
 
-        var patchInfo = Harmony.GetPatchInfo(met);
+        var patchInfo = Harmony.GetPatchInfo(method);
         if (patchInfo is null)
         {
             Log.LogInfo($"No patches exists. {mimicPatchClassName} was NOT patch.");
@@ -151,25 +151,25 @@ public class MimicFinalAscentPatchPlugin : BaseUnityPlugin
         PhotonNetwork.SerializationRate = 20;
     }
 
-    private static void CheckAndPatchMimic(MethodInfo? met, HarmonyPatchType? ptype,
+    private static void CheckAndPatchMimic(MethodInfo? method, HarmonyPatchType? ptype,
         Type patchClassType)
     {
-        if (met is null)
+        if (method is null)
         {
-            throw new ArgumentNullException(nameof(met), "Method couldn't be found");
+            throw new ArgumentNullException(nameof(method), "Method couldn't be found");
         }
 
         var alreadyPatched = ptype switch
         {
-            HarmonyPatchType.Prefix => IsMimicPatchedPrefix(met, patchClassType.Name),
-            HarmonyPatchType.Postfix => IsMimicPatchedPostfix(met, patchClassType.Name),
-            HarmonyPatchType.Transpiler => IsMimicPatchedTranspiler(met, patchClassType.Name),
+            HarmonyPatchType.Prefix => IsMimicPatchedPrefix(method, patchClassType.Name),
+            HarmonyPatchType.Postfix => IsMimicPatchedPostfix(method, patchClassType.Name),
+            HarmonyPatchType.Transpiler => IsMimicPatchedTranspiler(method, patchClassType.Name),
             _ => throw new ArgumentOutOfRangeException(nameof(ptype), ptype, null)
         };
 
         if (!alreadyPatched)
         {
-            Log.LogInfo($"Patching {met.Name} with {patchClassType.Name}");
+            Log.LogInfo($"Patching {method.Name} with {patchClassType.Name}");
             Harmony.CreateAndPatchAll(patchClassType);
         }
         else
