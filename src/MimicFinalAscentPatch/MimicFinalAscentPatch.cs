@@ -6,6 +6,7 @@ using HarmonyLib;
 using Mimic;
 using MimicFinalAscentPatch.Patchers;
 using Photon.Pun;
+using Photon.Voice.Unity;
 // ReSharper disable InconsistentNaming
 
 namespace MimicFinalAscentPatch;
@@ -125,7 +126,7 @@ public class MimicFinalAscentPatchPlugin : BaseUnityPlugin
         CheckAndPatchMimic(AccessTools.Method(typeof(MushroomZombie), nameof(MushroomZombie.Awake)),
             HarmonyPatchType.Postfix, typeof(Global_Zombie_Override));
         // Microphone Hook
-        CheckAndPatchMimic(AccessTools.Method(typeof(Photon.Voice.Unity.MicWrapper), nameof(Photon.Voice.Unity.MicWrapper.Read)), HarmonyPatchType.Transpiler, typeof(Mic_Hook));
+        CheckAndPatchMimic(AccessTools.Method(typeof(MicWrapper), nameof(MicWrapper.Read)), HarmonyPatchType.Transpiler, typeof(Mic_Hook));
         // No Climb Shake
         CheckAndPatchMimic(AccessTools.Method(typeof(CharacterClimbing), nameof(CharacterClimbing.Update)),
             HarmonyPatchType.Transpiler, typeof(No_Mimic_Climb_Shake));
